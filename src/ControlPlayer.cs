@@ -297,6 +297,7 @@ public class ControlPlayer : MonoBehaviour
 	}
 	void Update ()
 	{
+		MoveByKeyboard ();
 		if (!GameContext.gameWin) {
 			// A hit between the body and checkWall on the boundary layer stops horizontal input;
 			// canMove is read by the joystick move handlers, which then leave the speed at its

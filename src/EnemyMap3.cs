@@ -63,9 +63,7 @@ public class EnemyMap3 : MonoBehaviour
             // 8 seconds.
             fireRate = Random.Range(4, 9);
 
-            // nextTime is advanced from its old value rather than from Time.time, so if it has
-            // fallen behind, several shots fire on back-to-back frames until it catches up.
-            nextTime = fireRate + nextTime;
+            nextTime = fireRate + Time.time;
             anim.Play(EncryptManager.getInstance().decode("VAE4FQ=="));
             canDestroy = true;
         }

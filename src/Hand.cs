@@ -123,4 +123,9 @@ public class Hand : MonoBehaviour
     {
         Debug.Log(EncryptManager.getInstance().decode("dgckFUclRg06UFVn"));
     }
+
+    public void DestroyHand()
+    {
+        Destroy(gameObject);
+    }
 }

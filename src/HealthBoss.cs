@@ -7,7 +7,7 @@ using UnityEngine;
 public class HealthBoss : MonoBehaviour {
     public int score;
     public int health;
-    public tay _tay;
+    public Hand _tay;
     private bool isDestroy;
     // Use this for initialization
     void Start () {
