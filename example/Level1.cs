@@ -81,10 +81,21 @@ public static class Level1
 
     public static GameManager Build()
     {
+        GameManager gm = World(1);
+        for (int i = 0; i < 3; i++)
+            Shooter(6 + 4 * i, 0);
+        Box(Make("PowerBox", 1.5f, 0), 0.5f, 3f, true).gameObject.tag = TagItemPower;
+        return gm;
+    }
+
+    /// <summary>The camera, ground, managers, pool, spawner and joystick of a level; the player
+    /// spawns on the first frame.</summary>
+    public static GameManager World(int level)
+    {
         GameContext.ResetGame();
         GameContext.resetPlayer();
         GameContext.isReady = true;
-        GameContext.currentLevel = 1;
+        GameContext.currentLevel = level;
         GameContext.isCompleteLevel = false;
 
         GameObject cam = Make("Camera", 0, 0);
@@ -138,10 +149,6 @@ public static class Level1
         gm.joystick = Make("Joystick", 0, 0).AddComponent<EasyJoystick>();
         gm.objectPooling = pool;
         gm.sfp = sfp;
-
-        for (int i = 0; i < 3; i++)
-            Shooter(6 + 4 * i, 0);
-        Box(Make("PowerBox", 1.5f, 0), 0.5f, 3f, true).gameObject.tag = TagItemPower;
         return gm;
     }
 }

@@ -3,12 +3,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class ExampleTests
+public class ExampleTests : SceneTest
 {
     [Fact]
     public void PlayerRunsRightShootingAndKillsEnemies()
     {
-        Engine.Reset();
         GameManager gm = Level1.Build();
         Engine.Step(0.02f);
         gm.joystick.Hold(Vector2.right);
