@@ -11,7 +11,14 @@ namespace UnityEngine
         static int nextId;
         internal readonly int id = ++nextId;
         internal bool destroyed;
-        public string name;
+        string objectName;
+
+        /// <summary>A component goes by its object's name.</summary>
+        public string name
+        {
+            get { return this is Component c ? c.gameObject.name : objectName; }
+            set { objectName = value; }
+        }
 
         public static bool operator ==(Object a, Object b)
         {
