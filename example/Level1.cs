@@ -133,9 +133,11 @@ public static class Level1
         GamePlayControl gpc = Make("GamePlayControl", 0, 0).AddComponent<GamePlayControl>();
         gpc.arrItemPower = new GameObject[5];
         for (int type = 1; type <= 5; type++)
-            gpc.arrItemPower[type - 1] = Prefab<ItemPowerBullet>("ItemPower" + type, "Untagged", 0.5f).gameObject;
-        for (int type = 1; type <= 5; type++)
-            gpc.arrItemPower[type - 1].GetComponent<ItemPowerBullet>().typeBullet = type;
+        {
+            ItemPowerBullet item = Prefab<ItemPowerBullet>("ItemPower" + type, "Untagged", 0.5f);
+            item.typeBullet = type;
+            gpc.arrItemPower[type - 1] = item.gameObject;
+        }
         gpc.arrPosItem = new[] { Make("posItem0", 3, 0, cam.transform).transform, Make("posItem1", 4, 0, cam.transform).transform };
         gpc.arrPosRight = new[] { Make("posRight1", 5, 0, cam.transform).transform, Make("posRight2", 5, -1, cam.transform).transform };
         gpc.posLeft = Make("posLeft", -5, 0, cam.transform).transform;

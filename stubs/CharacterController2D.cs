@@ -1,5 +1,6 @@
 // Replacement for Prime31's CharacterController2D: the calls the scripts make, written from them.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Prime31
@@ -43,10 +44,10 @@ namespace Prime31
         {
             grounded = false;
             box.Box(out Vector2 min, out Vector2 max);
-            foreach (GameObject go in Engine.objects.ToArray())
+            Collider2D[] others = Engine.Colliders().Where(c => c != box && !c.isTrigger).ToArray();
+            foreach (Collider2D other in others)
             {
-                Collider2D other = go.GetComponent<Collider2D>();
-                if (other == null || other == box || other.isTrigger || !other.Usable || (platformMask & (1 << go.layer)) == 0)
+                if ((platformMask & (1 << other.gameObject.layer)) == 0)
                     continue;
                 other.Box(out Vector2 omin, out Vector2 omax);
                 if (min.y < omax.y - edge && max.y > omin.y + edge)
@@ -59,13 +60,11 @@ namespace Prime31
             }
             min.x += deltaMovement.x;
             max.x += deltaMovement.x;
-            foreach (GameObject go in Engine.objects.ToArray())
+            foreach (Collider2D other in others)
             {
-                Collider2D other = go.GetComponent<Collider2D>();
-                if (other == null || other == box || other.isTrigger || !other.Usable)
-                    continue;
-                bool solid = (platformMask & (1 << go.layer)) != 0;
-                bool oneWay = (oneWayPlatformMask & (1 << go.layer)) != 0 && !ignoreOneWayPlatformsThisFrame;
+                int layer = 1 << other.gameObject.layer;
+                bool solid = (platformMask & layer) != 0;
+                bool oneWay = (oneWayPlatformMask & layer) != 0 && !ignoreOneWayPlatformsThisFrame;
                 other.Box(out Vector2 omin, out Vector2 omax);
                 if (!(solid || oneWay) || min.x >= omax.x - edge || max.x <= omin.x + edge)
                     continue;

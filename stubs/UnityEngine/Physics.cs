@@ -32,8 +32,6 @@ namespace UnityEngine
             min = new Vector2(c.x - h.x, c.y - h.y);
             max = new Vector2(c.x + h.x, c.y + h.y);
         }
-
-        internal bool Usable { get { return isEnabled && gameObject.live; } }
     }
 
     public class BoxCollider2D : Collider2D
@@ -78,23 +76,18 @@ namespace UnityEngine
         {
             Vector2 dir = ((Vector3)direction).normalized;
             var hits = new List<RaycastHit2D>();
-            foreach (GameObject go in Engine.objects)
+            foreach (Collider2D col in Engine.Colliders())
             {
-                if (!go.live || (layerMask & (1 << go.layer)) == 0)
+                if ((layerMask & (1 << col.gameObject.layer)) == 0)
                     continue;
-                foreach (Component c in go.components)
+                col.Box(out Vector2 min, out Vector2 max);
+                if (Enter(origin, dir, distance, min.x - radius, max.x + radius, 0, out float t0, out float t1, out float nx)
+                    && Enter(origin, dir, distance, min.y - radius, max.y + radius, 1, out float u0, out float u1, out float ny)
+                    && Math.Max(t0, u0) <= Math.Min(t1, u1))
                 {
-                    if (!(c is Collider2D col) || !col.isEnabled)
-                        continue;
-                    col.Box(out Vector2 min, out Vector2 max);
-                    if (Enter(origin, dir, distance, min.x - radius, max.x + radius, 0, out float t0, out float t1, out float nx)
-                        && Enter(origin, dir, distance, min.y - radius, max.y + radius, 1, out float u0, out float u1, out float ny)
-                        && Math.Max(t0, u0) <= Math.Min(t1, u1))
-                    {
-                        float t = Math.Max(t0, u0);
-                        Vector2 normal = t0 >= u0 ? new Vector2(nx, 0) : new Vector2(0, ny);
-                        hits.Add(new RaycastHit2D { collider = col, distance = t, normal = normal, point = (Vector3)origin + (Vector3)dir * t });
-                    }
+                    float t = Math.Max(t0, u0);
+                    Vector2 normal = t0 >= u0 ? new Vector2(nx, 0) : new Vector2(0, ny);
+                    hits.Add(new RaycastHit2D { collider = col, distance = t, normal = normal, point = (Vector3)origin + (Vector3)dir * t });
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
