@@ -8,6 +8,7 @@ public static class Level1
     public const int Ground = 8, Boundary = 9, OneWay = 10;
     public const string TagBulletPlayer = "cB0mHAIiYgQrCQIk", TagBulletEnemy = "cB0mHAIidwYvHR4=", TagEnemy = "dwYvHR4=";
     public const string TagItemPower = "YRgrB0c/Rg0nUBc5RQ04", StateFire = "VwYnLwE/QA0=", StateFireCorner = "VwYnLwE/QA0VEwgkXA04";
+    public const string StatePlayerStandFire = "YRwrHgMJdAE4FQ==";
 
     public static GameObject Make(string name, float x, float y, Transform parent = null, bool prefab = false)
     {
@@ -40,7 +41,7 @@ public static class Level1
     {
         GameObject p = Make("Player", 0, 0, null, true);
         p.AddComponent<SpriteRenderer>();
-        p.AddComponent<Animator>();
+        p.AddComponent<Animator>().SetEvent(StatePlayerStandFire, "Fire");
         p.AddComponent<Rigidbody2D>();
         Box(p, 0.5f, 1f, false);
         CharacterController2D cc = p.AddComponent<CharacterController2D>();

@@ -5,7 +5,7 @@ public class Bullet : MonoBehaviour
     public float speed;
     public Vector3 vectorMove;
 
-    void Awake()
+    void OnEnable()
     {
         speed = GameContext.speedBulletPlayer;
     }

@@ -731,7 +731,7 @@ public class ControlPlayer : MonoBehaviour
 		normalizedHorizontalSpeed = 1;
 		_velocity.y = Mathf.Sqrt (2f * jumpHeight * -gravity); 
 		_animator.Play (Animator.StringToHash (EncryptManager.getInstance ().decode ("eB0nAA==")));
-
+		_controller.move (_velocity * Time.deltaTime);
 	}
 
 	void MoveLeft ()
@@ -1251,6 +1251,7 @@ public class ControlPlayer : MonoBehaviour
 			if (!GameContext.isCompleteLevel) {
 				isLeft = true;
 				isFacingRight = false;
+				normalizedHorizontalSpeed = -1;
 				if (transform.localScale.x > 0) {
 					transform.localScale = new Vector3 (-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 				}

@@ -8,7 +8,7 @@ public class ObjecPooling : MonoBehaviour
     public GameObject bulletL;
     public GameObject bulletF;
     public GameObject bulletEnemy;
-    public int amountPooled = 10;
+    public int amountPooled = 40;
 
     private List<GameObject> listBulletR;
     private List<GameObject> listBulletM;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,6 +100,13 @@ public class PlayerTests : SceneTest
         Engine.Run(0.5f);
         Assert.True(Pos.x > x + 0.5f);
         Assert.True(Playing(p, Run));
+        Input.Release(KeyCode.RightArrow);
+        Input.Press(KeyCode.LeftArrow);
+        x = Pos.x;
+        Engine.Run(0.5f);
+        Assert.True(Pos.x < x - 0.5f);
+        Input.Release(KeyCode.LeftArrow);
+        Input.Press(KeyCode.RightArrow);
         Input.Press(KeyCode.UpArrow);
         Input.Press(KeyCode.S);
         Engine.Run(0.3f);
@@ -158,7 +167,6 @@ public class PlayerTests : SceneTest
     {
         Ready();
         p.isFire = true;
-        Hold(1, 0);
         Engine.Run(1f);
         Bullet[] shots = Shots();
         Assert.InRange(shots.Length, 5, 6);
@@ -174,6 +182,54 @@ public class PlayerTests : SceneTest
         Hold(1, 1);
         Engine.Run(0.3f);
         Assert.Contains(Shots(), b => b.vectorMove == new Vector3(1, 1.2f, 0));
+    }
+
+    [Fact]
+    public void ShotsInTheAirFacingLeftKeepFlyingLeftWhenTheBulletsAreReused()
+    {
+        Ready();
+        Hold(-1, 0);
+        Engine.Step(0.02f);
+        gm.joystick.Release();
+        Engine.Run(0.3f);
+        p.isFire = true;
+        for (int hop = 0; hop < 3; hop++)
+        {
+            foreach (Bullet b in Shots())
+                b.gameObject.SetActive(false);
+            p.needJump = true;
+            Engine.Step(0.02f);
+            p.DisableJump();
+            Engine.Run(0.4f);
+            Assert.NotEmpty(Shots());
+            Assert.All(Shots(), b => Assert.True(b.transform.position.x < Pos.x));
+        }
+    }
+
+    [Fact]
+    public void SAfterRFiresThreeBulletsAShotWithoutRunningThePoolDry()
+    {
+        Ready();
+        GameContext.isBulletR = true;
+        GameContext.fireRatePlayer = GameContext.FIRE_RATE_BULLET_R;
+        GameContext.isBulletS = true;
+        p.isFire = true;
+        Hold(1, 0);
+        TextWriter stdout = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        Bullet[] before = Shots();
+        var fresh = new List<int>();
+        for (int i = 0; i < 100; i++)
+        {
+            Engine.Step(0.02f);
+            fresh.Add(Shots().Except(before).Count());
+            before = Shots();
+        }
+        System.Console.SetOut(stdout);
+        Assert.All(fresh, n => Assert.True(n == 0 || n == 3));
+        Assert.InRange(fresh.Count(n => n == 3), 12, 14);
+        Assert.DoesNotContain("Error", log.ToString());
     }
 
     [Theory]
@@ -330,7 +386,7 @@ public class PlayerTests : SceneTest
         Ready();
         GamePlayControl gpc = GamePlayControl.Instance;
         gpc.isSpawEnmLoopLeft = true;
-        var seen = new System.Collections.Generic.List<string>();
+        var seen = new List<string>();
         for (int i = 0; i < 4; i++)
         {
             Trigger("YRgrB0czXAVqHAg5Qg==", Pos.x, Pos.y);
@@ -347,7 +403,7 @@ public class PlayerTests : SceneTest
     public void PowerBoxesDropROnceThenSThenRAndLThenNothing()
     {
         Ready();
-        var seen = new System.Collections.Generic.List<string>();
+        var seen = new List<string>();
         for (int i = 0; i < 4; i++)
         {
             Trigger(Level1.TagItemPower, Pos.x, Pos.y);
@@ -415,7 +471,6 @@ public class PlayerTests : SceneTest
     {
         Ready();
         Hold(-1, 0);
-        p.needJump = true;
         Engine.Step(0.02f);
         gm.joystick.Release();
         Engine.Run(0.6f);
@@ -423,7 +478,7 @@ public class PlayerTests : SceneTest
         p.JumpToEndGame();
         Engine.Run(0.1f);
         Assert.True(GameContext.isCompleteLevel);
-        Assert.True(Pos.y > y);
+        Assert.True(Pos.y > y + 0.3f);
         Engine.Run(1f);
         Assert.True(Pos.x > x + 1f);
         Assert.Equal(-1, p.transform.localScale.x);
