@@ -26,6 +26,15 @@ public class PlayerTests : SceneTest
         gm.joystick.Hold(new Vector2(x, y));
     }
 
+    /// <summary>Turned left by a tap of the stick, then standing still.</summary>
+    void FaceLeftAndStand()
+    {
+        Hold(-1, 0);
+        Engine.Step(0.02f);
+        gm.joystick.Release();
+        Engine.Run(0.6f);
+    }
+
     static Bullet[] Shots()
     {
         return Object.FindObjectsOfType<Bullet>();
@@ -188,10 +197,7 @@ public class PlayerTests : SceneTest
     public void ShotsInTheAirFacingLeftKeepFlyingLeftWhenTheBulletsAreReused()
     {
         Ready();
-        Hold(-1, 0);
-        Engine.Step(0.02f);
-        gm.joystick.Release();
-        Engine.Run(0.3f);
+        FaceLeftAndStand();
         p.isFire = true;
         for (int hop = 0; hop < 3; hop++)
         {
@@ -470,10 +476,7 @@ public class PlayerTests : SceneTest
     public void EndOfLevelJumpSetsCompletionAndLiftsThenTheWalkFacesAndRunsRight()
     {
         Ready();
-        Hold(-1, 0);
-        Engine.Step(0.02f);
-        gm.joystick.Release();
-        Engine.Run(0.6f);
+        FaceLeftAndStand();
         float y = Pos.y, x = Pos.x;
         p.JumpToEndGame();
         Engine.Run(0.1f);
