@@ -897,6 +897,9 @@ public class ControlPlayer : MonoBehaviour
 		isUp = true;
 		isDown = false;
 		isRigh = false;
+		if (onWater) {
+			isLan = false;
+		}
 		if (canMove) {
 			normalizedHorizontalSpeed = -1;
 		}
@@ -975,7 +978,7 @@ public class ControlPlayer : MonoBehaviour
 		isUp = true;
 		isLeft = false;
 		isDown = false;
-		if (!onWater) {
+		if (onWater) {
 			isLan = false;
 		}
 		isFacingRight = true;

@@ -234,8 +234,11 @@ public class EnemyNupShooting : MonoBehaviour
         }
     }
 
+    bool isDie;
     void Die()
     {
+        if (isDie) return;
+        isDie = true;
         ScoreManager.current.AddScore(score);
         SoundManager.current.PlaySound(SoundManager.current.clipEnemyDie);
         anim.Play(Animator.StringToHash(EncryptManager.getInstance().decode("VwYnLwM/Vw==")));

@@ -177,8 +177,11 @@ public class EnemyShooting : MonoBehaviour {
 			needFire = false;
 		}
 	}
+    bool isDie;
     void Die()
     {
+        if (isDie) return;
+        isDie = true;
         ScoreManager.current.AddScore(score);
         SoundManager.current.PlaySound(SoundManager.current.clipEnemyDie);
         animEnemy.Play(Animator.StringToHash(EncryptManager.getInstance().decode("VwYnLwM/Vw==")));

@@ -111,7 +111,7 @@ public class EnemyTests : SceneTest
         Assert.True(e.transform.localScale.x < 0);
         Assert.Empty(Shots<BulletEnemy>(1.8f));
         Assert.NotEmpty(Shots<BulletEnemy>(0.6f));
-        Hit(e);
+        Hit(e, 2);
         Engine.Run(0.2f);
         Assert.True(e == null);
         Assert.Equal(100, Score);
@@ -175,11 +175,10 @@ public class EnemyTests : SceneTest
         Assert.Equal(0, Score);
         n.isReady = true;
         Hit(n);
-        Engine.Run(0.2f);
-        Assert.True(n == null);
         EventDispatcher.Instance.PostEvent(EventID.OnDestroyObj);
         Engine.Run(0.2f);
-        Assert.True(m == null);
+        Assert.True(n == null && m == null);
+        EventDispatcher.Instance.PostEvent(EventID.OnDestroyObj);
         Assert.Equal(200, Score);
     }
 

@@ -327,6 +327,23 @@ public class PlayerTests : SceneTest
         Assert.True(Playing(p, Idle));
     }
 
+    [Theory]
+    [InlineData(1f)]
+    [InlineData(-1f)]
+    public void SteeringUpOutOfLyingInWaterEndsItsCover(float x)
+    {
+        Ready();
+        Trigger(Water, Pos.x, Pos.y, 2f, 2f);
+        Engine.Step(0.02f);
+        Hold(0, -1);
+        Engine.Step(0.02f);
+        Hold(x, 1);
+        Engine.Step(0.02f);
+        Trigger(EnemyBullet, Pos.x, Pos.y);
+        Engine.Step(0.02f);
+        Assert.True(GameContext.playerDie);
+    }
+
     [Fact]
     public void DeathHopsTakesALifeAfterOneAndAHalfSecondsAndRespawns()
     {
