@@ -85,7 +85,7 @@ public class EnemyMap3 : MonoBehaviour
     /// </summary>
     public void SpawBullet()
     {
-        GameObject bul = (GameObject)Instantiate(bullet, posBullet.position, Quaternion.identity);
+        GameObject bul = Instantiate(bullet, posBullet.position, Quaternion.identity);
         bul.GetComponent<BulletEnemyMap3>().posY = posBulletMove.position.y;
         StartCoroutine(delayIdle());
     }

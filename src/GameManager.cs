@@ -30,7 +30,7 @@ public class GameManager : MonoBehaviour
     void SpawnPlayer()
     {
         Vector3 position = curLevel == 3 ? posPlayerBornMap3 : posPlayerBorn.position;
-        staticPlayer = (GameObject)Instantiate(player, position, Quaternion.identity);
+        staticPlayer = Instantiate(player, position, Quaternion.identity);
     }
 
     public void DisableJoystick()

@@ -49,7 +49,7 @@ public class GunBoss2 : MonoBehaviour {
         // Spawns one bullet per spawn point, each moving straight down.
         for (int i = 0; i < arrPosBullet.Length; i++)
         {
-            GameObject tmp = (GameObject)Instantiate(bullet, arrPosBullet[i].position, arrPosBullet[i].localRotation);
+            GameObject tmp = Instantiate(bullet, arrPosBullet[i].position, arrPosBullet[i].localRotation);
             BulletEnemy script = tmp.GetComponent<BulletEnemy>();
             script.vectorMove = Vector3.down;
         }

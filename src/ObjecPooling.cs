@@ -30,7 +30,7 @@ public class ObjecPooling : MonoBehaviour
         List<GameObject> list = new List<GameObject>();
         for (int i = 0; i < amountPooled; i++)
         {
-            GameObject obj = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            GameObject obj = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             obj.SetActive(false);
             list.Add(obj);
         }
