@@ -191,12 +191,12 @@ public class ControlPlayer : MonoBehaviour
 				// gives nothing but is still destroyed.
 				GameContext.countTriggerBoxItemPower++;
 				if (GameContext.countTriggerBoxItemPower == 1) {
-					gpc.SpawItemPowerBullet (1, 0);
+					gpc.SpawItemPowerBullet (GameContext.BULLET_R, 0);
 				} else if (GameContext.countTriggerBoxItemPower == 2) {
-					gpc.SpawItemPowerBullet (4, 0);
+					gpc.SpawItemPowerBullet (GameContext.BULLET_S, 0);
 				} else if (GameContext.countTriggerBoxItemPower == 3) {
-					gpc.SpawItemPowerBullet (1, 0);
-					gpc.SpawItemPowerBullet (3, 1);
+					gpc.SpawItemPowerBullet (GameContext.BULLET_R, 0);
+					gpc.SpawItemPowerBullet (GameContext.BULLET_L, 1);
 				}
 				Destroy (col.gameObject);
 			} else if (col.gameObject.tag == EncryptManager.getInstance ().decode ("YRwlAEclQgk9UAI4V0gmHwgm")) {
@@ -390,13 +390,13 @@ public class ControlPlayer : MonoBehaviour
 			if (!GameContext.isBulletS) {
 				if (!GameContext.isBulletL) {
 					if (GameContext.isBulletM) {
-						objBullSpawed = op.GetPooledBullet (2);
+						objBullSpawed = op.GetPooledBullet (GameContext.BULLET_M);
 						SoundManager.current.PlaySound (SoundManager.current.clipPlayerFire);
 					} else if (GameContext.isBulletF) {
-						objBullSpawed = op.GetPooledBullet (5);
+						objBullSpawed = op.GetPooledBullet (GameContext.BULLET_F);
 						SoundManager.current.PlaySound (SoundManager.current.clipPlayerFireBulletL);
 					} else {
-						objBullSpawed = op.GetPooledBullet (1);
+						objBullSpawed = op.GetPooledBullet (GameContext.BULLET_R);
 						SoundManager.current.PlaySound (SoundManager.current.clipPlayerFire);
 					}
 					SetMoveBullet (objBullSpawed);
@@ -417,7 +417,7 @@ public class ControlPlayer : MonoBehaviour
 				// Spread shot takes one pooled bullet per transform in arrPostBulletS, each with
 				// that transform's position and rotation.
 				for (int j = 0; j < arrPostBulletS.Length; j++) {
-					bulletSpaw = op.GetPooledBullet (2);
+					bulletSpaw = op.GetPooledBullet (GameContext.BULLET_M);
 					bulletSpaw.transform.position = arrPostBulletS [j].position;
 					bulletSpaw.transform.rotation = arrPostBulletS [j].rotation;
 					SetMoveBullet (bulletSpaw);
@@ -536,9 +536,8 @@ public class ControlPlayer : MonoBehaviour
 	/// </summary>
 	IEnumerator SpawBulletL ()
 	{
-		Vector3 curTrans = posBullet.position;
 		//get bullet
-		GameObject objBull = op.GetPooledBullet (3);
+		GameObject objBull = op.GetPooledBullet (GameContext.BULLET_L);
 
 		posSpawL2 = posBullet.transform.position;
 
@@ -549,7 +548,7 @@ public class ControlPlayer : MonoBehaviour
 
 		yield return new WaitForSeconds (0.08f);
 
-		GameObject objBull2 = op.GetPooledBullet (3);
+		GameObject objBull2 = op.GetPooledBullet (GameContext.BULLET_L);
 
 		objBull2.transform.position = posSpawL2;
 		objBull2.transform.rotation = posBullet.rotation;

@@ -3,8 +3,7 @@ using System.Collections;
 using Prime31;
 
 /// <summary>
-/// direction uses DIR_LEFT=1 / DIR_RIGHT=2; SetDir and the trigger checks pass those same numbers
-/// as raw literals.
+/// direction is DIR_LEFT or DIR_RIGHT, the way it runs.
 /// </summary>
 public class EnemyRunner : MonoBehaviour
 {
@@ -105,14 +104,14 @@ public class EnemyRunner : MonoBehaviour
         }
         // Only the bound ahead in the travel direction destroys it; passing the rear one on the
         // way in does not.
-        if (direction == 1)  // Enemy go left
+        if (direction == DIR_LEFT)
         {
             if (col.gameObject.tag == EncryptManager.getInstance().decode("cAc/HgM3QBE="))
             {
                 Destroy(this.gameObject);
             }
         }
-        else  // Enemy go right
+        else
         {
             if (col.gameObject.tag == EncryptManager.getInstance().decode("cAc/HgM3QBFqAg4xWhw=")) //  right
             {
@@ -252,11 +251,11 @@ public class EnemyRunner : MonoBehaviour
 
         if (posX > playerPosToX)
         {
-            ChangeDir(1); //left
+            ChangeDir(DIR_LEFT);
         }
         else
         {
-            ChangeDir(2); //right
+            ChangeDir(DIR_RIGHT);
         }
     }
 
