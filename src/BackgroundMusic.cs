@@ -37,7 +37,7 @@ public class BackgroundMusic : MonoBehaviour {
     {
         // A statemusic value of 1 means muted. A missing key reads as 0, so music plays by
         // default.
-        stateMusic = PlayerPrefs.GetInt("statemusic");
+        stateMusic = PlayerPrefs.GetInt(GameContext.stateMusic);
         if (stateMusic == 1)
         {
             _as.Pause();
@@ -65,7 +65,7 @@ public class BackgroundMusic : MonoBehaviour {
     }
     public void PlayMusic()
     {
-        stateMusic = PlayerPrefs.GetInt("statemusic");
+        stateMusic = PlayerPrefs.GetInt(GameContext.stateMusic);
         if (stateMusic != 1)
             _as.Play();
     }

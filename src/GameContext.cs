@@ -14,8 +14,7 @@ public class GameContext
     public static int numberPlayContinue = 2;
     public static bool isReady = true;
     /// <summary>
-    /// PlayerPrefs keys. Existing saves are read by these exact strings, and BackgroundMusic reads
-    /// "statemusic" by literal.
+    /// PlayerPrefs keys. Existing saves are read by these exact strings.
     /// </summary>
     public const string stateSound = "statesound";
     public const string stateMusic = "statemusic";
